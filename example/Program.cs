@@ -97,7 +97,7 @@ public static class host
 	public static string show()
 	{
 		StringBuilder s = new StringBuilder();
-		s.AppendLine("scene: " + Application.loadedLevelName + "   coins: " + PlayerPrefs.GetInt("money"));
+		s.AppendLine("scene: " + Application.loadedLevelName + "   coins: " + PlayerPrefs.GetInt("money") + "   screen: " + Screen.width + " x " + Screen.height);
 		foreach (UILabel l in visible<UILabel>().Where(l => l.enabled)) {
 			s.AppendLine("  " + l.name + ": " + l.text);
 		}

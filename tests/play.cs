@@ -18,9 +18,14 @@ public static class play
 		}
 		host.start(android);
 		if (scene != null) {
-			Engine.load(scene);
-			host.step(1);
+			load(scene);
 		}
+	}
+
+	public static void load(string scene)
+	{
+		Engine.load(scene);
+		host.step(1);
 	}
 
 	// Runs the player's commands; returns what the last one printed.
