@@ -50,7 +50,7 @@ public static class battle
 		cc.button_fire = button("do_fire", cam, game.button_all);
 		cc.button_missile = button("do_missile", cam, game.button_all);
 		cc.button_sheild = button("do_sheild", cam, game.button_all);
-		cc.sheild_count_uilabel = label("shields_left", cc.button_sheild);
+		cc.sheild_count_uilabel = label("shields_left", game.button_all);
 		button("ui_quit", game.gameObject, game.button_all);
 		GameObject score = obj("score_bar", ui);
 		game.score_bar_tween = tween(score, new Vector3(0, 200, 0), Vector3.zero, true);

@@ -209,18 +209,10 @@ public static class menus
 		mb.ship_price_uilabel = label("price", mb.ship_price_bar);
 		mb.ship_buy_button = button("ui_buy_ship", target, ship, 0, false);
 		mb.ship_upgrade_bar = mb.ship_upgrade_button = panel("upgrades", ship, false);
-		mb.speed_button = button("ui_upgrade_speed", target, mb.ship_upgrade_button);
-		mb.speed_level_uilabel = label("speed_level", mb.speed_button);
-		mb.speed_price_uilabel = label("speed_price", mb.speed_button);
-		mb.armor_button = button("ui_upgrade_armor", target, mb.ship_upgrade_button);
-		mb.armor_level_uilabel = label("armor_level", mb.armor_button);
-		mb.armor_price_uilabel = label("armor_price", mb.armor_button);
-		mb.damage_button = button("ui_upgrade_damage", target, mb.ship_upgrade_button);
-		mb.damage_level_uilabel = label("damage_level", mb.damage_button);
-		mb.damage_price_uilabel = label("damage_price", mb.damage_button);
-		mb.reload_button = button("ui_upgrade_reload", target, mb.ship_upgrade_button);
-		mb.reload_level_uilabel = label("reload_level", mb.reload_button);
-		mb.reload_price_uilabel = label("reload_price", mb.reload_button);
+		upgrade("speed", mb, out mb.speed_button, out mb.speed_level_uilabel, out mb.speed_price_uilabel);
+		upgrade("armor", mb, out mb.armor_button, out mb.armor_level_uilabel, out mb.armor_price_uilabel);
+		upgrade("damage", mb, out mb.damage_button, out mb.damage_level_uilabel, out mb.damage_price_uilabel);
+		upgrade("reload", mb, out mb.reload_button, out mb.reload_level_uilabel, out mb.reload_price_uilabel);
 		mb.BtnAdBuyShipObj = button("ClickBtnAdBuyShip", target, ui);
 		sprite(mb.BtnAdBuyShipObj, "video1");
 		mb.WatchLabel = label("videos_watched", mb.BtnAdBuyShipObj);
@@ -284,6 +276,13 @@ public static class menus
 		ad.ad_plane.AddComponent<BoxCollider>();
 		ad.close_button = obj("house_ad_close", ad.ad_plane);
 		ad.close_button.AddComponent<BoxCollider>();
+	}
+
+	static void upgrade(string part, mainbar mb, out GameObject button_object, out UILabel level, out UILabel price)
+	{
+		button_object = button("ui_upgrade_" + part, mb.gameObject, mb.ship_upgrade_button);
+		level = label(part + "_level", button_object);
+		price = label(part + "_price", button_object);
 	}
 
 	static GameObject bar(string name, GameObject parent)
