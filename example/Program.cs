@@ -107,6 +107,10 @@ public static class host
 		foreach (GameObject bar in bars.Where(b => b && b.activeInHierarchy)) {
 			s.AppendLine("  " + bar.name + ": " + bar.transform.localScale.x.ToString("f2"));
 		}
+		config_contrl config = (config_contrl)UnityEngine.Object.FindObjectOfType(typeof(config_contrl));
+		if (config) {
+			s.AppendLine("music volume: " + config.audiosource.volume + "   shadows: " + config.lights.shadows);
+		}
 		s.AppendLine("buttons: " + string.Join(", ", visible<ui_message>().Select(b => b.message_name + (b.message_name == "ui_do_iap" ? " " + b.values : "")
 			+ (b.GetComponent<UISprite>() ? " [" + b.GetComponent<UISprite>().spriteName + "]" : ""))
 			.Concat(visible<Button>().Select(b => b.name))));

@@ -188,7 +188,8 @@ public static class battle
 			air_ai air = go.GetComponent<air_ai>();
 			Vector3 p = go.transform.position;
 			s.AppendLine((hp ? "ship " : "aircraft ") + go.name.Replace("(Clone)", "") + " [" + (go.layer == 8 ? "yours" : go.layer == 9 ? "enemy" : "none")
-				+ (hp && go.GetComponent<ai_con>().is_boss ? ", boss" : "") + (go.tag == "dead" ? ", down" : "") + "] hp "
+				+ (hp && go.GetComponent<ai_con>().is_boss ? ", boss" : "") + (hp && go.GetComponent<ship_con>().in_sheild ? ", shield up" : "")
+				+ (go.tag == "dead" ? ", down" : "") + "] hp "
 				+ (hp ? hp.cur_hp + "/" + hp.max_hp : air.cur_hp + "/" + air.max_hp) + " at " + p);
 		}
 		Camera cam = Camera.main;
