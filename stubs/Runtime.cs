@@ -142,7 +142,6 @@ namespace UnityEngine
 	{
 		public string url, error, text = "";
 		public Texture2D texture;
-		public bool isDone = true;
 		public WWW(string url) { this.url = url; error = "Cannot connect to destination host: " + (url == "" ? "(no address)" : url); }
 		public WWW(string url, WWWForm form) : this(url) { }
 	}

@@ -7,13 +7,11 @@ using System.Collections.Generic;
 namespace UnityScript.Lang
 {
 	// UnityScript's growable array.
-	public class Array : IEnumerable
+	public class Array
 	{
 		List<object> items = new List<object>();
 		public Array() { }
 		public Array(IEnumerable values) { foreach (object v in values) items.Add(v); }
-		public int length { get { return items.Count; } }
-		public object this[int index] { get { return items[index]; } set { items[index] = value; } }
 		public void Add(object value) { items.Add(value); }
 		public System.Array ToBuiltin(Type type)
 		{
@@ -23,7 +21,6 @@ namespace UnityScript.Lang
 			}
 			return result;
 		}
-		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 	}
 
 	public static class UnityRuntimeServices
