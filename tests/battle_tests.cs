@@ -191,6 +191,7 @@ public class battle_tests
 		play.run("wait 5.1");
 		Assert.Equal("air", planes[0].tag);
 		Assert.Equal(300, planes[0].cur_hp);
+		Assert.True(planes[0].GetComponent<Collider>().enabled);
 	}
 
 	[Fact]

@@ -376,6 +376,7 @@ public	class air_ai : MonoBehaviour
 					
 					
 						cur_hp = max_hp;
+						GetComponent<Collider>().enabled = true;
 					
 			
 				in_reborn = false;
