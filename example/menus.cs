@@ -89,7 +89,6 @@ public static class menus
 		TweenPosition t = go.AddComponent<TweenPosition>();
 		t.from = from;
 		t.to = to;
-		t.duration = 1;
 		t.enabled = playing;
 		go.transform.localPosition = from;
 		return t;

@@ -100,7 +100,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in behaviours()) {
 				if (!mb.started && mb.awoken && mb.enabled && mb.gameObject.activeInHierarchy) {
 					mb.started = true;
-					call(mb, "Start", null);
+					message(mb, "Start", null);
 				}
 			}
 			Physics.step(Time.deltaTime);
@@ -110,7 +110,7 @@ namespace UnityEngine
 					invokes.Remove(e);
 				} else if (Time.time + 1e-4f >= e.time) {
 					if (e.repeat > 0) e.time += e.repeat; else invokes.Remove(e);
-					call(e.owner, e.method, null);
+					message(e.owner, e.method, null);
 				}
 			}
 			foreach (Coroutine co in coroutines.ToArray()) {
@@ -166,7 +166,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour mb in behaviours()) {
 				if (mb.started && mb.enabled && mb.gameObject.activeInHierarchy) {
-					call(mb, method, null);
+					message(mb, method, null);
 				}
 			}
 		}
@@ -180,8 +180,8 @@ namespace UnityEngine
 				if (!c.awoken && c) {
 					c.awoken = true;
 					if (c is MonoBehaviour) {
-						call(c, "Awake", null);
-						call(c, "Main", null);
+						message(c, "Awake", null);
+						message(c, "Main", null);
 					}
 				}
 			}
@@ -204,21 +204,31 @@ namespace UnityEngine
 		}
 
 		// Calls a method by name as Unity's messages do: with the value when it takes one,
-		// bare when it takes none, as a coroutine when it returns IEnumerator.
+		// bare when it takes none, as a coroutine when it returns IEnumerator; false when the
+		// component has no such method.
 		internal static bool message(Component c, string name, object value)
 		{
-			MethodInfo m = find(c.GetType(), name, value != null);
-			if (m == null) {
+			if (!call(c, name, value, out object result)) {
 				return false;
 			}
-			ParameterInfo[] ps = m.GetParameters();
-			object[] args = ps.Length == 0 ? null : new[] { convert(value, ps[0].ParameterType) };
-			object result = null;
-			guard(c.GetType().Name + "." + name, () => result = m.Invoke(c, args));
 			if (result is IEnumerator routine && c is MonoBehaviour mb) {
 				start_coroutine(mb, routine);
 			}
 			return true;
+		}
+
+		// Calls a method by name and hands back what it returns.
+		internal static bool call(Component c, string name, object value, out object result)
+		{
+			MethodInfo m = find(c.GetType(), name, value != null);
+			object returned = null;
+			if (m != null) {
+				ParameterInfo[] ps = m.GetParameters();
+				object[] args = ps.Length == 0 ? null : new[] { convert(value, ps[0].ParameterType) };
+				guard(c.GetType().Name + "." + name, () => returned = m.Invoke(c, args));
+			}
+			result = returned;
+			return m != null;
 		}
 
 		static object convert(object value, Type type)
@@ -227,20 +237,6 @@ namespace UnityEngine
 				return value;
 			}
 			return value is IConvertible ? Convert.ChangeType(value, type) : value;
-		}
-
-		internal static object call(Component c, string name, object value)
-		{
-			MethodInfo m = find(c.GetType(), name, value != null);
-			if (m == null) {
-				return null;
-			}
-			object result = null;
-			guard(c.GetType().Name + "." + name, () => result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }));
-			if (result is IEnumerator routine && c is MonoBehaviour mb && name == "Start") {
-				start_coroutine(mb, routine);
-			}
-			return result;
 		}
 
 		// An exception in one callback is printed (once a scene, as a collapsed console shows it)
@@ -301,7 +297,7 @@ namespace UnityEngine
 			return false;
 		}
 
-		internal static void stop_coroutines(GameObject go)
+		internal static void stop_coroutines()
 		{
 			coroutines.RemoveAll(co => !co.owner.gameObject.activeInHierarchy);
 		}

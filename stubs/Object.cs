@@ -14,7 +14,7 @@ namespace UnityEngine
 		string _name;
 		public virtual string name { get { return _name; } set { _name = value; } }
 
-		static bool alive(Object o) { return !(o is null) && !o.destroyed; }
+		internal static bool alive(Object o) { return !(o is null) && !o.destroyed; }
 		public static implicit operator bool(Object o) { return alive(o); }
 		public static bool operator ==(Object a, Object b)
 		{
@@ -68,7 +68,6 @@ namespace UnityEngine
 
 		public bool activeSelf { get { return active_self; } }
 		public bool activeInHierarchy { get { return alive(this) && active_self && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); } }
-		static bool alive(Object o) { return o; }
 
 		public void SetActive(bool value)
 		{
@@ -79,7 +78,7 @@ namespace UnityEngine
 			if (value) {
 				Engine.wake(this);
 			} else {
-				Engine.stop_coroutines(this);
+				Engine.stop_coroutines();
 			}
 		}
 
@@ -89,9 +88,7 @@ namespace UnityEngine
 			c.attach(this);
 			Engine.serialized_defaults(c);
 			components.Add(c);
-			if (!Engine.building && activeInHierarchy) {
-				Engine.wake(this);
-			}
+			Engine.wake(this);
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -166,7 +163,11 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.start_coroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Engine.call(this, methodName, null)); }
+		public Coroutine StartCoroutine(string methodName)
+		{
+			Engine.call(this, methodName, null, out object routine);
+			return StartCoroutine(routine as IEnumerator);
+		}
 		public void Invoke(string methodName, float time) { Engine.invoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Engine.cancel_invoke(this, null); }
