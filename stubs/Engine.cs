@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop, which is not served by any registry: scenes built by the
-// host's scene builders, the life cycle (Awake, the converted scripts' Main, Start, Update,
-// LateUpdate), coroutines, Invoke, SendMessage, Instantiate and Destroy, driven frame by frame.
+// host's scene builders, the life cycle (Awake, Start, Update, LateUpdate), coroutines, Invoke,
+// SendMessage, Instantiate and Destroy, driven frame by frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -181,7 +181,6 @@ namespace UnityEngine
 					c.awoken = true;
 					if (c is MonoBehaviour) {
 						message(c, "Awake", null);
-						message(c, "Main", null);
 					}
 				}
 			}

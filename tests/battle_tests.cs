@@ -182,8 +182,9 @@ public class battle_tests
 		enemy.transform.position = new Vector3(0, 0, 60);
 		air_ai[] planes = Engine.objects.Select(g => g.GetComponent<air_ai>()).Where(a => a).ToArray();
 		Assert.Equal(2, planes.Length);
-		play.run("wait 20");
+		play.run("wait 2");
 		Assert.Equal(enemy.gameObject, planes[0].enemy);
+		play.run("wait 18");
 		Assert.True(enemy.cur_hp < enemy.max_hp);
 
 		planes[0].GetDamage(500);

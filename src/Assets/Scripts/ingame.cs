@@ -41,6 +41,7 @@ public class ingame : MonoBehaviour
 
 	public virtual IEnumerator Start()
 	{
+		Main();
 		MyAdAndPayTool.isSucessToMain = false;
 	    if (BtnDoubleObj != null)
 	    {

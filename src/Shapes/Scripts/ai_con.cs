@@ -24,6 +24,7 @@ public	class ai_con : MonoBehaviour
 		 
 		public virtual 	void Start ()
 	{
+		Main();
 		
 		ship_con = (ship_con)this.gameObject.GetComponent ("ship_con");
 		

@@ -44,6 +44,7 @@ public	class air_ai : MonoBehaviour
 	 
 		public virtual 	void Start ()
 	{
+		Main();
 		
 		speed *= 1 + Random.value * 0.2f;
 		

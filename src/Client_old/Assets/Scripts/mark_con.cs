@@ -21,6 +21,7 @@ public class mark_con : MonoBehaviour {
 	public Vector3 view_pos;
 	
 	public virtual void Start (){
+		Main();
 		//mark init
 		enemy_mark_all = new GameObject[20];
 		enemy_air_mark_all = new GameObject[20];
