@@ -54,9 +54,7 @@ public	class ai_con : MonoBehaviour
 				
 				
 			//敌人与玩家的方向 如果距离很近螺旋转 平常保持直航
-			float dist = 0;		
-				
-			dist = Vector3.Distance (transform.position, player.transform.position);
+			float dist = Vector3.Distance (transform.position, player.transform.position);
 				
 			if (dist <= 50)			
 				ship_dir = (transform.forward + transform.right * (Random.value * 2 - 1) * 2).normalized;

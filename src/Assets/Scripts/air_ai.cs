@@ -63,9 +63,7 @@ public	class air_ai : MonoBehaviour
 		}
 		
 		
-		GameObject o = null;
-		
-		o = GameObject.FindWithTag ("explo");
+		GameObject o = GameObject.FindWithTag ("explo");
 		
 		if (o) {
 			explosion_manager =(explosion_manager) o.GetComponent ("explosion_manager");
@@ -104,7 +102,7 @@ public	class air_ai : MonoBehaviour
 
 				float y = Mathf.Lerp (v.y, 0, Time.deltaTime * rot);
 
-				Vector3 new_v = (transform.forward);
+				Vector3 new_v = transform.forward;
 				new_v.y = y;
 
 				transform.forward = new_v;
@@ -201,14 +199,11 @@ public	class air_ai : MonoBehaviour
 	{
 			
 			
-		GameObject[] objs = null;
-			
-				objs = GameObject.FindGameObjectsWithTag ("Player");
+		GameObject[] objs = GameObject.FindGameObjectsWithTag ("Player");
 			
 		
 			
-				float dist = 0;
-				dist = 99999;
+				float dist = 99999;
 			
 						enemy = null;
 			
@@ -222,8 +217,7 @@ public	class air_ai : MonoBehaviour
 						} else {
 							
 							
-								float next = 0;
-								next = Vector3.Distance (obj.transform.position, transform.position);
+								float next = Vector3.Distance (obj.transform.position, transform.position);
 							
 							
 								if (next < dist) {
@@ -308,8 +302,7 @@ public	class air_ai : MonoBehaviour
 		if (cur_hp > 0)			
 		if (enemy) {					
 		
-				float dot = 0f;
-				dot = Vector3.Dot (transform.forward, (enemy.transform.position - transform.position).normalized);
+				float dot = Vector3.Dot (transform.forward, (enemy.transform.position - transform.position).normalized);
 				if (dot > 0.95f) {
 					fire = true;
 					foreach (GameObject one in weapon_fire) {
@@ -398,8 +391,7 @@ public	class air_ai : MonoBehaviour
 			
 			
 			
-		paodan_con paodan_con = null;
-		paodan_con = (paodan_con)other.GetComponent ("paodan_con");
+		paodan_con paodan_con = (paodan_con)other.GetComponent ("paodan_con");
 			
 			
 		if (paodan_con) {

@@ -44,7 +44,7 @@ public class ship_con : MonoBehaviour
 		
 		public virtual void Start ()
 		{
-				sheild_clone = ((GameObject)(UnityEngine.Object.Instantiate(sheild, transform.position, sheild.transform.rotation)));
+				sheild_clone = (GameObject)UnityEngine.Object.Instantiate(sheild, transform.position, sheild.transform.rotation);
 				sheild_clone.transform.parent = transform;
 				sheild_clone.SetActive(false);
 				last_fire = -20f;
@@ -52,34 +52,29 @@ public class ship_con : MonoBehaviour
 				ai_con = (ai_con)gameObject.GetComponent("ai_con");
 				hp_con = (hp_con)gameObject.GetComponent("hp_con");
 				ulinknetworkview = (uLink.NetworkView)gameObject.GetComponent(typeof(uLink.NetworkView));
-				hp_con.max_hp = ((int)(ship_armor));
+				hp_con.max_hp = (int)ship_armor;
 				hp_con.cur_hp = hp_con.max_hp;
 				ismine = ulinknetworkview.isMine;
 				cam_dir = Vector3.forward;
 				ship_float_speed *= UnityEngine.Random.Range(0.91f, 1.11f);
 				if (paotai_root != null) {
-						paotai_all = new GameObject[(paotai_root.transform.childCount)];
+						paotai_all = new GameObject[paotai_root.transform.childCount];
 						int i = 0;
-						i = 0;
 						System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(paotai_root.transform);
 						while (enumerator.MoveNext()) {
 								object iter = enumerator.Current;
-								Transform trans = (((Transform)(Boo.Lang.Runtime.RuntimeServices.Coerce(iter, typeof(Transform))))
-								);
-								paotai_all[(i)] = trans.gameObject;
+								Transform trans = (Transform)iter;
+								paotai_all[i] = trans.gameObject;
 								UnityRuntimeServices.Update(enumerator, trans);
 								i++;
 						}
-						Component[] cols = null;
-						cols = paotai_root.transform.GetComponentsInChildren(typeof(Collider));
-						paodan_all = new GameObject[(cols.Length)];
+						Component[] cols = paotai_root.transform.GetComponentsInChildren(typeof(Collider));
+						paodan_all = new GameObject[cols.Length];
 						int j = 0;
-						j = 0;
-						Component[] tempArray4 = cols;
-						for (int k = 0; k < tempArray4.Length; k++) {
-							Component c = tempArray4[k];
-							(c as Collider).gameObject.layer = this.gameObject.layer;
-							this.paodan_all[j] = (c as Collider).gameObject;
+						for (int k = 0; k < cols.Length; k++) {
+							Component c = cols[k];
+							c.gameObject.layer = this.gameObject.layer;
+							this.paodan_all[j] = c.gameObject;
 							this.paodan_all[j].SetActive(false);
 							this.paodan_all[j].GetComponent<Collider>().enabled = true;
 							j++;
@@ -94,9 +89,8 @@ public class ship_con : MonoBehaviour
 						return;
 				}
 				if (in_sheild) {
-						float temp_dec = 0.1f;
 						Vector3 sheild_pos = sheild_clone.transform.position;
-						sheild_pos.y = temp_dec;
+						sheild_pos.y = 0.1f;
 						sheild_clone.transform.position = sheild_pos;
 				}
 				if (ship_dir == Vector3.zero) {
@@ -106,9 +100,8 @@ public class ship_con : MonoBehaviour
 						ship_cur_speed = UnityEngine.Mathf.Lerp(ship_cur_speed, max_ship_speed, UnityEngine.Time.deltaTime * 0.5f);
 				}
 				if (paotai_root != null) {
-						GameObject[] tempArray5 = this.paotai_all;
-						for (int k = 0; k < tempArray5.Length; k++) {
-							GameObject paotai = tempArray5[k];
+						for (int k = 0; k < this.paotai_all.Length; k++) {
+							GameObject paotai = this.paotai_all[k];
 							if (this.fireing) {
 								this.cam_dir = this.fire_dir;
 							}
@@ -124,14 +117,12 @@ public class ship_con : MonoBehaviour
 						Vector3 flat_forward = transform.forward;
 						flat_forward.y = 0;
 						transform.forward = flat_forward;
-						float temp_sin = ((UnityEngine.Mathf.Sin(UnityEngine.Time.time * ship_float_speed) * ship_float) - 0.05f);
 						Vector3 float_pos = transform.position;
-						float_pos.y = temp_sin;
+						float_pos.y = UnityEngine.Mathf.Sin(UnityEngine.Time.time * ship_float_speed) * ship_float - 0.05f;
 						transform.position = float_pos;
 				} else {
-						float temp_z = (transform.position.y - (UnityEngine.Time.deltaTime * 0.2f));
 						Vector3 sink_pos = transform.position;
-						sink_pos.y = temp_z;
+						sink_pos.y = transform.position.y - UnityEngine.Time.deltaTime * 0.2f;
 						transform.position = sink_pos;
 						transform.localEulerAngles += (UnityEngine.Time.deltaTime * chengmo_dir);
 				}
@@ -139,22 +130,20 @@ public class ship_con : MonoBehaviour
 		
 		public virtual IEnumerator ship_fire ()
 		{
-				GameObject clone_paodan = null;
 				if (!fireing && hp_con.cur_hp > 0) {
 						fireing = true;
 						fire_dir = cam_dir;
 						GameObject[] paodans = paodan_all;
 						for (int i = 0; i < paodans.Length; i++) {
 								GameObject paodan = paodans[i];
-								clone_paodan = ((GameObject)(UnityEngine.Object.Instantiate(paodan, paodan.transform.position + paodan.transform.forward * 4, paodan.transform.rotation)));
+								GameObject clone_paodan = (GameObject)UnityEngine.Object.Instantiate(paodan, paodan.transform.position + paodan.transform.forward * 4, paodan.transform.rotation);
 								clone_paodan.layer = gameObject.layer;
 								clone_paodan.SetActive(true);
-								paodan_con paodan_con = null;
-								paodan_con = (paodan_con)clone_paodan.GetComponent("paodan_con");
-								paodan_con.damage = ((int)(ship_damage));
+								paodan_con paodan_con = (paodan_con)clone_paodan.GetComponent("paodan_con");
+								paodan_con.damage = (int)ship_damage;
 								paotai_root.GetComponent<ParticleEmitter>().Emit(paodan.transform.position, Vector3.zero, UnityEngine.Random.Range(2.2f, 5.1f), UnityEngine.Random.Range(0.18f, 0.33f), Color.white, UnityEngine.Random.Range(0, 360), 0);
 								if (ship_fire_audio != null && !(UnityEngine.Random.value <= 0)) {
-										AudioSource.PlayClipAtPoint(ship_fire_audio, transform.position, (float)(1 - UnityEngine.PlayerPrefs.GetInt("sound")));
+										AudioSource.PlayClipAtPoint(ship_fire_audio, transform.position, 1 - UnityEngine.PlayerPrefs.GetInt("sound"));
 								}
 								yield return new UnityEngine.WaitForSeconds(UnityEngine.Random.Range(0.01f, 0.15f));
 						}
@@ -175,14 +164,10 @@ public class ship_con : MonoBehaviour
 		{
 				if (!(UnityEngine.Time.time < lastmissile + ship_reload + 3) && hp_con.cur_hp > 0) {
 						lastmissile = UnityEngine.Time.time;
-						GameObject[] enemy_all = null;
-						enemy_all = UnityEngine.GameObject.FindGameObjectsWithTag("Player");
-						GameObject[] plane_all = null;
-						plane_all = UnityEngine.GameObject.FindGameObjectsWithTag("air");
-						GameObject[] total_enemy = null;
-						total_enemy = new GameObject[enemy_all.Length + plane_all.Length];
+						GameObject[] enemy_all = UnityEngine.GameObject.FindGameObjectsWithTag("Player");
+						GameObject[] plane_all = UnityEngine.GameObject.FindGameObjectsWithTag("air");
+						GameObject[] total_enemy = new GameObject[enemy_all.Length + plane_all.Length];
 						int c = 0;
-						c = 0;
 						for (int k = 0; k < plane_all.Length; k++) {
 								if (plane_all[k].layer != gameObject.layer) {
 										total_enemy[c] = plane_all[k];
@@ -195,23 +180,20 @@ public class ship_con : MonoBehaviour
 										c++;
 								}
 						}
-						GameObject[] final_enemy_all = null;
-						final_enemy_all = new GameObject[c];
+						GameObject[] final_enemy_all = new GameObject[c];
 						for (int d = 0; d < c; d++) {
 								final_enemy_all[d] = total_enemy[d];
 						}
-						GameObject clone_paodan = null;
 						for (int i = 0; i < missile_count; i++) {
-								clone_paodan = ((GameObject)(UnityEngine.Object.Instantiate(missile, missile.transform.position + new Vector3(0, 1, 0), missile.transform.rotation)));
+								GameObject clone_paodan = (GameObject)UnityEngine.Object.Instantiate(missile, missile.transform.position + new Vector3(0, 1, 0), missile.transform.rotation);
 								clone_paodan.layer = gameObject.layer;
 								float angle_y = clone_paodan.transform.localEulerAngles.y + (18 * (i - 10));
 								UnityEngine.Vector3 euler = clone_paodan.transform.localEulerAngles;
 								euler.y = angle_y;
 								clone_paodan.transform.localEulerAngles = euler;
 								clone_paodan.SetActive(true);
-								paodan_con paodan_con = null;
-								paodan_con = (paodan_con)clone_paodan.GetComponent("paodan_con");
-								paodan_con.damage = ((int)(ship_damage));
+								paodan_con paodan_con = (paodan_con)clone_paodan.GetComponent("paodan_con");
+								paodan_con.damage = (int)ship_damage;
 								if (final_enemy_all.Length > 0) {
 										if (i < final_enemy_all.Length - 1) {
 												paodan_con.target = final_enemy_all[i];

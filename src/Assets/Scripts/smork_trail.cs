@@ -14,7 +14,7 @@ public class smork_trail : MonoBehaviour
 				trailRenderer.startWidth = (0.1f + (UnityEngine.Random.value * 0.1f));
 				trailRenderer.time = (0.3f + UnityEngine.Random.value);
 				GetComponent<Rigidbody>().useGravity = true;
-				((Renderer)(trailRenderer)).enabled = true;
+				trailRenderer.enabled = true;
 				GetComponent<Rigidbody>().AddForce((new Vector3(UnityEngine.Random.Range(-force, force), UnityEngine.Random.Range(0, force), UnityEngine.Random.Range(-force, force)) * (0.5f + UnityEngine.Random.value)));
 				UnityEngine.Object.Destroy(gameObject, (trailRenderer.endWidth + 2));
 		}
