@@ -163,7 +163,7 @@ public class ingame : MonoBehaviour
 		}
 		else if(type_in==1)
 		{
-			AudioSource.PlayClipAtPoint(lose_audio,new Vector3(0,0,0),(float)(1 - PlayerPrefs.GetInt("music")));
+			AudioSource.PlayClipAtPoint(lose_audio,new Vector3(0,0,0),1 - PlayerPrefs.GetInt("music"));
 		}
 		yield return new WaitForSeconds(1.5f);
 		report.SetActive(true);
@@ -254,7 +254,7 @@ public class ingame : MonoBehaviour
 	
 	public virtual void ui_report_sound()
 	{
-		AudioSource.PlayClipAtPoint(report_sound,new Vector3(0,0,0),(float)(1 - PlayerPrefs.GetInt("sound")));
+		AudioSource.PlayClipAtPoint(report_sound,new Vector3(0,0,0),1 - PlayerPrefs.GetInt("sound"));
 	}
 	
 	public virtual void checkad()
