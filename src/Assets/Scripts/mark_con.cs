@@ -3,8 +3,8 @@ using UnityEngine;
 [System.Serializable]
 public class mark_con : MonoBehaviour {
 	
-	public int b; //count
-	public int c;
+	public int player_air_count;
+	public int enemy_air_count;
 	
 	public GameObject boss_mark; //big enemy
 	public GameObject enemy_air_mark; 
@@ -53,8 +53,6 @@ public class mark_con : MonoBehaviour {
 	
 	public virtual void Update (){
 		int i = 0;
-			
-		i = 0;
 		
 		boss_mark.transform.localPosition = Vector3.zero;
 		foreach(var entity in all_ship){
@@ -89,27 +87,27 @@ public class mark_con : MonoBehaviour {
 			}
 		}
 		
-		b = 0;
-		c = 0;
+		player_air_count = 0;
+		enemy_air_count = 0;
 		foreach(var entity in all_air){
 			view_pos = GetComponent<Camera>().WorldToViewportPoint(entity.transform.position);
 			if(view_pos.z > 1){
 				if(entity.layer == 8){
-					player_air_mark_all[b].transform.position = GetComponent<Camera>().ViewportToWorldPoint(new Vector3(view_pos.x,view_pos.y,0.35f));
-					b++;
+					player_air_mark_all[player_air_count].transform.position = GetComponent<Camera>().ViewportToWorldPoint(new Vector3(view_pos.x,view_pos.y,0.35f));
+					player_air_count++;
 				}else{
-					enemy_air_mark_all[c].transform.position = GetComponent<Camera>().ViewportToWorldPoint(new Vector3(view_pos.x,view_pos.y,0.35f));
-					c++;
+					enemy_air_mark_all[enemy_air_count].transform.position = GetComponent<Camera>().ViewportToWorldPoint(new Vector3(view_pos.x,view_pos.y,0.35f));
+					enemy_air_count++;
 				}
 			}
 		}
 		for(i = 0; i < enemy_air_mark_all.Length; i++){
-			if(i >= c){
+			if(i >= enemy_air_count){
 				enemy_air_mark_all[i].transform.localPosition = Vector3.zero;
 			}
 		}
 		for(i = 0; i < player_air_mark_all.Length; i++){
-			if(i >= b){
+			if(i >= player_air_count){
 				player_air_mark_all[i].transform.localPosition = Vector3.zero;
 			}
 		}

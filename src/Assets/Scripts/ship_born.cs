@@ -176,18 +176,17 @@ public class ship_born : MonoBehaviour {
 	
 	public virtual int[] solve_ai (int stage_in, int mission_in) {
 		//ship number
-		int month;
+		int ship_count;
 		if(mission_in == 1){  //first mission
-			month = stage_info[stage_in].ship_count_low;
+			ship_count = stage_info[stage_in].ship_count_low;
 		}else{
-			month = stage_info[stage_in].ship_count_low + mission_in / 3 + 1;
+			ship_count = stage_info[stage_in].ship_count_low + mission_in / 3 + 1;
 			if(mission_in == 6 || mission_in == 12){
-				month++;
+				ship_count++;
 			}
 		}
 		//ships
-		int[] ret;
-		ret = new int[month];
+		int[] ret = new int[ship_count];
 		for(int i = 0; i < ret.Length; i++){
 			if(mission_in == 1){  //first mission
 				ret[i] = stage_info[stage_in].ship_type_low;
