@@ -215,11 +215,10 @@ public class mainbar : MonoBehaviour
 
     public virtual IEnumerator go_help()
     {
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)dangban1.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)dangban2.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)dangban1.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)dangban2.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         yield return new WaitForSeconds(2);
         loading.levelname = "help";
         Application.LoadLevel("loading");
@@ -275,11 +274,10 @@ public class mainbar : MonoBehaviour
 
     public virtual void ui_quit()
     {
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)dangban1.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)dangban2.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)dangban1.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)dangban2.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         StartCoroutine(quit());
     }
 
@@ -404,10 +402,10 @@ public class mainbar : MonoBehaviour
         }
 
         ship_name_uilabel.text = ship_data.shipData[ship_id].ship_name;
-        ship_speed_uilabel.text = ship_data.shipData[ship_id].ship_speed.ToString("f1") + " + " + ((float)PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "speed") * ship_data.shipData[ship_id].ship_speed * 0.07f).ToString("f1");
-        ship_armor_uilabel.text = ship_data.shipData[ship_id].ship_armor.ToString("f0") + " + " + ((float)PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "armor") * ship_data.shipData[ship_id].ship_armor * 0.07f).ToString("f0");
-        ship_damage_uilabel.text = ship_data.shipData[ship_id].ship_damage.ToString("f0") + " + " + ((float)PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "damage") * ship_data.shipData[ship_id].ship_damage * 0.07f).ToString("f0");
-        ship_reload_uilabel.text = ship_data.shipData[ship_id].ship_reload.ToString("f1") + " - " + ((float)PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "reload") * ship_data.shipData[ship_id].ship_reload * 0.07f).ToString("f1") + " s";
+        ship_speed_uilabel.text = ship_data.shipData[ship_id].ship_speed.ToString("f1") + " + " + (PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "speed") * ship_data.shipData[ship_id].ship_speed * 0.07f).ToString("f1");
+        ship_armor_uilabel.text = ship_data.shipData[ship_id].ship_armor.ToString("f0") + " + " + (PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "armor") * ship_data.shipData[ship_id].ship_armor * 0.07f).ToString("f0");
+        ship_damage_uilabel.text = ship_data.shipData[ship_id].ship_damage.ToString("f0") + " + " + (PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "damage") * ship_data.shipData[ship_id].ship_damage * 0.07f).ToString("f0");
+        ship_reload_uilabel.text = ship_data.shipData[ship_id].ship_reload.ToString("f1") + " - " + (PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "reload") * ship_data.shipData[ship_id].ship_reload * 0.07f).ToString("f1") + " s";
 
         ship_price_uilabel.text = ship_data.shipData[ship_id].ship_price.ToString("f0");
 
@@ -421,17 +419,13 @@ public class mainbar : MonoBehaviour
         damage_price_uilabel.text = (ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "damage") + 1))).ToString("f0");
         reload_price_uilabel.text = (ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "reload") + 1))).ToString("f0");
 
-        float speed_value = 0;
-        speed_value = ((ship_data.shipData[ship_id].ship_speed + (float)PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "speed") * ship_data.shipData[ship_id].ship_speed * 0.07f) - 2f) / (10f - 1.9f);
+        float speed_value = ((ship_data.shipData[ship_id].ship_speed + PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "speed") * ship_data.shipData[ship_id].ship_speed * 0.07f) - 2f) / (10f - 1.9f);
 
-        float armor_value = 0;
-        armor_value = (ship_data.shipData[ship_id].ship_armor + (float)PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "armor") * ship_data.shipData[ship_id].ship_armor * 0.07f) / 30000.1f;
+        float armor_value = (ship_data.shipData[ship_id].ship_armor + PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "armor") * ship_data.shipData[ship_id].ship_armor * 0.07f) / 30000.1f;
 
-        float damage_value = 0;
-        damage_value = (ship_data.shipData[ship_id].ship_damage + (float)PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "damage") * ship_data.shipData[ship_id].ship_damage * 0.07f) / 700.1f;
+        float damage_value = (ship_data.shipData[ship_id].ship_damage + PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "damage") * ship_data.shipData[ship_id].ship_damage * 0.07f) / 700.1f;
 
-        float reload_value = 0;
-        reload_value = (10.1f - (ship_data.shipData[ship_id].ship_reload - (float)PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "reload") * ship_data.shipData[ship_id].ship_reload * 0.07f)) / 10.1f;
+        float reload_value = (10.1f - (ship_data.shipData[ship_id].ship_reload - PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "reload") * ship_data.shipData[ship_id].ship_reload * 0.07f)) / 10.1f;
 
         speed_bar.transform.localScale = new Vector3(speed_value, speed_bar.transform.localScale.y, speed_bar.transform.localScale.z);
         armor_bar.transform.localScale = new Vector3(armor_value, armor_bar.transform.localScale.y, armor_bar.transform.localScale.z);
@@ -529,7 +523,7 @@ public class mainbar : MonoBehaviour
         }
         else
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
 
             ShowNotCoinObj();
         }
@@ -545,7 +539,7 @@ public class mainbar : MonoBehaviour
         }
         else
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             ShowNotCoinObj();
         }
     }
@@ -560,7 +554,7 @@ public class mainbar : MonoBehaviour
         }
         else
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             ShowNotCoinObj();
         }
     }
@@ -575,7 +569,7 @@ public class mainbar : MonoBehaviour
         }
         else
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             ShowNotCoinObj();
         }
     }
@@ -623,7 +617,7 @@ public class mainbar : MonoBehaviour
         }
         else
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             ShowNotCoinObj();
         }
     }
@@ -663,8 +657,7 @@ public class mainbar : MonoBehaviour
 
         for (int j = 0; j < 6; j++)
         {
-            float temp = 0;
-            temp = Mathf.Clamp(PlayerPrefs.GetInt("mission") - 12 * j, 0, 12);
+            float temp = Mathf.Clamp(PlayerPrefs.GetInt("mission") - 12 * j, 0, 12);
             temp = temp / 12 * 100;
             stage_complete[j].text = temp.ToString("f2") + " %";
         }
@@ -672,11 +665,10 @@ public class mainbar : MonoBehaviour
 
     public virtual IEnumerator go_mission()
     {
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)dangban1.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)dangban2.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)dangban1.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)dangban2.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         ingame.is_mission = true;
         ingame.cur_stage = stage;
         ingame.cur_mission = mission;
@@ -727,15 +719,14 @@ public class mainbar : MonoBehaviour
     {
         if (mission_lock[0].activeSelf)
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             return;
         }
 
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         mission = 1;
         StartCoroutine(go_mission());
     }
@@ -744,15 +735,14 @@ public class mainbar : MonoBehaviour
     {
         if (mission_lock[1].activeSelf)
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             return;
         }
 
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         mission = 2;
         StartCoroutine(go_mission());
     }
@@ -761,15 +751,14 @@ public class mainbar : MonoBehaviour
     {
         if (mission_lock[2].activeSelf)
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             return;
         }
 
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         mission = 3;
         StartCoroutine(go_mission());
     }
@@ -778,15 +767,14 @@ public class mainbar : MonoBehaviour
     {
         if (mission_lock[3].activeSelf)
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             return;
         }
 
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         mission = 4;
         StartCoroutine(go_mission());
     }
@@ -795,15 +783,14 @@ public class mainbar : MonoBehaviour
     {
         if (mission_lock[4].activeSelf)
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             return;
         }
 
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         mission = 5;
         StartCoroutine(go_mission());
     }
@@ -812,15 +799,14 @@ public class mainbar : MonoBehaviour
     {
         if (mission_lock[5].activeSelf)
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             return;
         }
 
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         mission = 6;
         StartCoroutine(go_mission());
     }
@@ -829,15 +815,14 @@ public class mainbar : MonoBehaviour
     {
         if (mission_lock[6].activeSelf)
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             return;
         }
 
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         mission = 7;
         StartCoroutine(go_mission());
     }
@@ -846,15 +831,14 @@ public class mainbar : MonoBehaviour
     {
         if (mission_lock[7].activeSelf)
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             return;
         }
 
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         mission = 8;
         StartCoroutine(go_mission());
     }
@@ -863,15 +847,14 @@ public class mainbar : MonoBehaviour
     {
         if (mission_lock[8].activeSelf)
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             return;
         }
 
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         mission = 9;
         StartCoroutine(go_mission());
     }
@@ -880,15 +863,14 @@ public class mainbar : MonoBehaviour
     {
         if (mission_lock[9].activeSelf)
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             return;
         }
 
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         mission = 10;
         StartCoroutine(go_mission());
     }
@@ -897,15 +879,14 @@ public class mainbar : MonoBehaviour
     {
         if (mission_lock[10].activeSelf)
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             return;
         }
 
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         mission = 11;
         StartCoroutine(go_mission());
     }
@@ -914,15 +895,14 @@ public class mainbar : MonoBehaviour
     {
         if (mission_lock[11].activeSelf)
         {
-            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - (float)PlayerPrefs.GetInt("sound"));
+            AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
             return;
         }
 
-        TweenPosition dangban1_tween = null;
-        dangban1_tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
-        dangban1_tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
-        dangban1_tween.PlayReverse();
+        TweenPosition tween = (TweenPosition)mission_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
+        tween = (TweenPosition)state_bar.GetComponent(typeof(TweenPosition));
+        tween.PlayReverse();
         mission = 12;
         StartCoroutine(go_mission());
     }

@@ -79,8 +79,7 @@ public class lduniad : MonoBehaviour
 	public virtual void  check_show_ad ()
 	{
 		//读配置间隔
-		float time_space = 0f;
-		time_space = 200f;
+		float time_space = 200f;
 		if (ad_info_cache != null) {
 			time_space = ad_info_cache.time_space;
 		}
@@ -121,8 +120,7 @@ public class lduniad : MonoBehaviour
 	public virtual void  get_next_show_ad_id ()
 	{
 		cur_ad_id = 99;
-		float roll_id = 0f;
-		roll_id = UnityEngine.Random.value;
+		float roll_id = UnityEngine.Random.value;
 		if (ad_info_cache == null) {
 			return;
 		}

@@ -10,7 +10,7 @@ public class loading : MonoBehaviour
 	static public string levelname;
 
 	[System.NonSerialized]
-	static public bool showad = new bool();
+	static public bool showad = false;
 
 	public virtual IEnumerator  Start ()
 	{
