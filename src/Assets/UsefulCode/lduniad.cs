@@ -38,6 +38,7 @@ public class lduniad : MonoBehaviour
 	
 	public virtual void Start ()
 	{
+		Main ();
 		lduniad_url = String.Empty;
 		start_time = Time.time;
 		showed = false;
