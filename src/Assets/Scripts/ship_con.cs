@@ -122,7 +122,7 @@ public class ship_con : MonoBehaviour
 						transform.position = float_pos;
 				} else {
 						Vector3 sink_pos = transform.position;
-						sink_pos.y = transform.position.y - UnityEngine.Time.deltaTime * 0.2f;
+						sink_pos.y -= UnityEngine.Time.deltaTime * 0.2f;
 						transform.position = sink_pos;
 						transform.localEulerAngles += (UnityEngine.Time.deltaTime * chengmo_dir);
 				}
