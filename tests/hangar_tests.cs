@@ -86,13 +86,14 @@ public class hangar_tests
 		for (int level = 1; level <= 5; level++) {
 			int money = PlayerPrefs.GetInt("money");
 			play.run("click ui_upgrade_speed");
-			Assert.Equal(money - (int)(6000 * 0.075f * level) + 1, PlayerPrefs.GetInt("money"));
+			Assert.Equal(money - 450 * level, PlayerPrefs.GetInt("money"));
 		}
 		Assert.Equal(5, PlayerPrefs.GetInt("shiplv1speed"));
 		s = show();
 		Assert.DoesNotContain("ui_upgrade_speed", s);
 		Assert.Contains("speed: 6.4 + 2.2", s);
 		play.run("click ui_upgrade_armor", "click ui_upgrade_damage", "click ui_upgrade_reload");
+		Assert.Equal(94000 - 450 * 15 - 3 * 450, PlayerPrefs.GetInt("money"));
 		Assert.Contains("reload: 2.8 - 0.2 s", show());
 		Assert.Contains("damage_level: 2", show());
 	}

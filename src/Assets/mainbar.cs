@@ -516,7 +516,7 @@ public class mainbar : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("money") >= ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "speed") + 1)))
         {
-            PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money") - ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "speed") + 1)) + 1));
+            PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money") - ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "speed") + 1)) + 0.5f));
             print(PlayerPrefs.GetInt("money") - ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "speed") + 1)));
             PlayerPrefs.SetInt("shiplv" + ship_id.ToString() + "speed", PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "speed") + 1);
             refresh_ship();
@@ -533,7 +533,7 @@ public class mainbar : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("money") >= ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "armor") + 1)))
         {
-            PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money") - ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "armor") + 1)) + 1));
+            PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money") - ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "armor") + 1)) + 0.5f));
             PlayerPrefs.SetInt("shiplv" + ship_id.ToString() + "armor", PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "armor") + 1);
             refresh_ship();
         }
@@ -548,7 +548,7 @@ public class mainbar : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("money") >= ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "damage") + 1)))
         {
-            PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money") - ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "damage") + 1)) + 1));
+            PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money") - ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "damage") + 1)) + 0.5f));
             PlayerPrefs.SetInt("shiplv" + ship_id.ToString() + "damage", PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "damage") + 1);
             refresh_ship();
         }
@@ -563,7 +563,7 @@ public class mainbar : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("money") >= ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "reload") + 1)))
         {
-            PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money") - ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "reload") + 1)) + 1));
+            PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money") - ship_data.shipData[ship_id].ship_price * 0.075f * ((PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "reload") + 1)) + 0.5f));
             PlayerPrefs.SetInt("shiplv" + ship_id.ToString() + "reload", PlayerPrefs.GetInt("shiplv" + ship_id.ToString() + "reload") + 1);
             refresh_ship();
         }
