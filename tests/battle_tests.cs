@@ -137,19 +137,25 @@ public class battle_tests
 
 		ship_con gun = enemy.GetComponent<ship_con>();
 		enemy.transform.position = player().transform.position + new Vector3(0, 0, 30);
+		float hp = player().cur_hp;
 		play.run("click do_sheild", "wait 0.2");
 		Assert.Contains("shields_left: 0", show());
 		Assert.True(player().GetComponent<ship_con>().in_sheild);
 		gun.StartCoroutine(gun.ship_fire());
 		play.run("wait 1.5");
-		Assert.Equal(3600, player().cur_hp);
+		Assert.Equal(hp, player().cur_hp);
 		Assert.True(play.find<explosion_manager>().hit_sheild.GetComponent<ParticleEmitter>().emitted > 0);
 		play.run("wait 4");
 		Assert.False(player().GetComponent<ship_con>().in_sheild);
 		Assert.DoesNotContain("do_sheild", show());
 		gun.StartCoroutine(gun.ship_fire());
 		play.run("wait 1.5");
-		Assert.True(player().cur_hp < 3600);
+		Assert.True(player().cur_hp < hp);
+
+		to_battle(0, 6, ship: 1);
+		play.run("click do_missile", "wait 0.2");
+		GameObject[] targets = Engine.objects.Select(g => g.GetComponent<paodan_con>()).Where(p => p && p.target).Select(p => p.target).ToArray();
+		Assert.Equal(enemies().Select(e => e.gameObject), targets);
 	}
 
 	[Fact]

@@ -195,7 +195,7 @@ public class ship_con : MonoBehaviour
 								paodan_con paodan_con = (paodan_con)clone_paodan.GetComponent("paodan_con");
 								paodan_con.damage = (int)ship_damage;
 								if (final_enemy_all.Length > 0) {
-										if (i < final_enemy_all.Length - 1) {
+										if (i < final_enemy_all.Length) {
 												paodan_con.target = final_enemy_all[i];
 										} else {
 												paodan_con.target = final_enemy_all[UnityEngine.Random.Range(0, final_enemy_all.Length)];
