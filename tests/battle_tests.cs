@@ -199,6 +199,11 @@ public class battle_tests
 		Assert.Equal("air", planes[0].tag);
 		Assert.Equal(300, planes[0].cur_hp);
 		Assert.True(planes[0].GetComponent<Collider>().enabled);
+
+		Object.Destroy(planes[1].mother);
+		planes[1].GetDamage(500);
+		play.run("wait 5.1");
+		Assert.Equal("dead", planes[1].tag);
 	}
 
 	[Fact]

@@ -87,7 +87,7 @@ public	class air_ai : MonoBehaviour
 				//实际的朝向
 				transform.forward = Vector3.Lerp (transform.forward, dir, Time.deltaTime * rot);
 
-			} else if (action == 1) {//行动的状态如果是 1
+			} else if (action == 1 && mother) {//行动的状态如果是 1
 
 				dir = (mother.transform.position + new Vector3(0, 6, 0) - transform.position).normalized;
 				transform.forward = Vector3.Lerp (transform.forward, dir, Time.deltaTime * rot);
@@ -362,7 +362,7 @@ public	class air_ai : MonoBehaviour
 		in_reborn = true;
 		yield return new WaitForSeconds (5);			
 			
-		if (in_reborn) {
+		if (in_reborn && mother) {
 			
 						gameObject.tag = "air";		
 						transform.position = mother.transform.position;
