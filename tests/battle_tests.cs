@@ -173,7 +173,9 @@ public class battle_tests
 		Assert.Equal("dead", enemy.tag);
 		Assert.False(enemy.GetComponent<Collider>().enabled);
 		Assert.Equal(1, game.killed);
-		play.run("wait 3");
+		play.run("wait 0.1");
+		Assert.Contains(Engine.objects, g => g.GetComponent<smork_trail>() && g.GetComponent<Rigidbody>().drag > 0);
+		play.run("wait 2.9");
 		Assert.True(enemy.transform.position.y < -0.5f);
 		Assert.Contains("ships_sunk: 1 / 2", show());
 		Assert.Contains("[enemy, down]", show());

@@ -9,7 +9,7 @@ public class smork_trail : MonoBehaviour
 		
 		public virtual void Start ()
 		{
-				GetComponent<Rigidbody>().drag = UnityEngine.Random.Range(0, 1);
+				GetComponent<Rigidbody>().drag = UnityEngine.Random.Range(0f, 1f);
 				trailRenderer.endWidth = (0.5f + (UnityEngine.Random.value * 1));
 				trailRenderer.startWidth = (0.1f + (UnityEngine.Random.value * 0.1f));
 				trailRenderer.time = (0.3f + UnityEngine.Random.value);
