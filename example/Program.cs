@@ -42,11 +42,12 @@ public static class host
 		}
 		switch (w[0]) {
 		case "click":
-			if (w.Length < 2) break;
-			return click(w[1], w.Length > 2 ? int.Parse(w[2]) : (int?)null);
+			int value = 0;
+			if (w.Length < 2 || w.Length > 2 && !int.TryParse(w[2], out value)) break;
+			return click(w[1], w.Length > 2 ? value : (int?)null);
 		case "wait":
-			if (w.Length < 2) break;
-			step((int)Math.Round(float.Parse(w[1]) / frame));
+			if (w.Length < 2 || !float.TryParse(w[1], out float seconds)) break;
+			step((int)Math.Round(seconds / frame));
 			return "";
 		case "show":
 			return show();
@@ -56,14 +57,14 @@ public static class host
 			step(1);
 			return "";
 		case "axis":
-			if (w.Length < 3) break;
-			Input.set_axis("Horizontal", float.Parse(w[1]));
-			Input.set_axis("Vertical", float.Parse(w[2]));
+			if (w.Length < 3 || !float.TryParse(w[1], out float h) || !float.TryParse(w[2], out float v)) break;
+			Input.set_axis("Horizontal", h);
+			Input.set_axis("Vertical", v);
 			step(1);
 			return "";
 		case "touch":
-			if (w.Length < 4 || !Enum.TryParse(w[3], true, out TouchPhase phase)) break;
-			Input.touch(float.Parse(w[1]), float.Parse(w[2]), phase);
+			if (w.Length < 4 || !Enum.TryParse(w[3], true, out TouchPhase phase) || !float.TryParse(w[1], out float x) || !float.TryParse(w[2], out float y)) break;
+			Input.touch(x, y, phase);
 			step(1);
 			return "";
 		case "quit":

@@ -18,4 +18,14 @@ public class engine_tests
 		play.run("wait 2.1");
 		Assert.Equal("mainbar", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void a_command_with_a_number_that_does_not_parse_prints_the_usage()
+	{
+		play.boot("logo");
+		foreach (string line in new[] { "wait abc", "click ui_do_iap x", "axis 1 y", "touch a b began" }) {
+			Assert.StartsWith("commands:", play.run(line));
+		}
+		Assert.Equal("logo", Application.loadedLevelName);
+	}
 }
